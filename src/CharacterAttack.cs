@@ -50,6 +50,7 @@ public class CharacterAttack : MonoBehaviour
         // Found by exact object name; renaming "AttackShowed" or "Gameover" in the scene leaves
         // these null.
         attackShowed = GameObject.Find("AttackShowed");
+        attackPos = GameObject.Find("AttackPos");
         attackShowedSpriteRenderer = attackShowed.GetComponent<SpriteRenderer>();
         spriteRenderer = GetComponent<SpriteRenderer>();
         gameOver = GameObject.Find("Gameover");
