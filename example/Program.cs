@@ -54,7 +54,7 @@ public static class Host
             "hold" or "release" => WithKey(argument, key => Hold(key, words[0] == "hold")),
             "wait" when float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds) => Wait(seconds),
             "button" => WithShown<Button>(argument, button => button.onClick?.Invoke()),
-            "toggle" => WithShown<Toggle>(argument[..Math.Max(0, argument.LastIndexOf(' '))], toggle => toggle.isOn = argument.EndsWith(" on")),
+            "toggle" when argument.EndsWith(" on") || argument.EndsWith(" off") => WithShown<Toggle>(argument[..Math.Max(0, argument.LastIndexOf(' '))], toggle => toggle.isOn = argument.EndsWith(" on")),
             "hover" => WithShown<IPointerEnterHandler>(argument, target => target.OnPointerEnter(new PointerEventData())),
             "leave" => WithShown<IPointerExitHandler>(argument, target => target.OnPointerExit(new PointerEventData())),
             "look" => Look(),

@@ -2,6 +2,7 @@
 // events and TextMesh Pro. There is no screen or sound device here: these keep the values set on
 // them and draw nothing; a sound played writes its clip's name to the console.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -35,7 +36,7 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public static Camera main => System.Linq.Enumerable.FirstOrDefault(Engine.Live<Camera>(), c => c.gameObject.tag == "MainCamera");
+        public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera");
     }
 
     public sealed class AudioSource : Behaviour
