@@ -50,7 +50,7 @@ namespace UnityEngine
             Physics2D.Step(fixedStep * Time.timeScale);
             behaviours.ForEach(b => { if (b.on && b.started) Send(b, "Update"); });
             foreach (var c in coroutines.ToList())
-                if (!c.stopped && Guard(c.ready) && !Guard(c.Resume)) c.stopped = true;
+                if (c.owner.destroyed || !c.stopped && Guard(c.ready) && !Guard(c.Resume)) c.stopped = true;
             coroutines.RemoveAll(c => c.stopped);
             Input.EndFrame();
         }
