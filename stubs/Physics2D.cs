@@ -79,7 +79,8 @@ namespace UnityEngine
         /// tells its object's behaviours what it overlaps.</summary>
         internal static void Step(float dt)
         {
-            var solids = Colliders(~0).Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null).ToList();
+            var colliders = Colliders(~0);
+            var solids = colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null).ToList();
             foreach (var body in Engine.Live<Rigidbody2D>().ToList())
             {
                 body.linearVelocityY -= gravity * dt;
@@ -88,8 +89,8 @@ namespace UnityEngine
                 Move(body, own, solids, true, body.linearVelocityX * dt);
                 Move(body, own, solids, false, body.linearVelocityY * dt);
             }
-            foreach (var trigger in Colliders(~0).Where(c => c.isTrigger))
-                foreach (var other in Colliders(~0).Where(o => o != trigger && Overlaps(trigger.bounds, o.bounds)))
+            foreach (var trigger in colliders.Where(c => c.isTrigger))
+                foreach (var other in colliders.Where(o => o != trigger && Overlaps(trigger.bounds, o.bounds)))
                     foreach (var behaviour in trigger.gameObject.components.OfType<MonoBehaviour>().Where(b => !b.destroyed))
                         Engine.Send(behaviour, "OnTriggerStay2D", other);
         }
