@@ -17,6 +17,7 @@ namespace UnityEngine
         public static bool quit;
         public static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<GameObject> doomed = new List<GameObject>();
         internal static string pendingScene, activeScene;
         internal static double now;
         const float fixedStep = 0.02f;
@@ -28,6 +29,7 @@ namespace UnityEngine
         {
             objects.ToList().ForEach(Destroy);
             coroutines.Clear();
+            doomed.Clear();
             pendingScene = activeScene = null;
             quit = false;
             now = 0;
@@ -52,6 +54,8 @@ namespace UnityEngine
             foreach (var c in coroutines.ToList())
                 if (c.owner.destroyed || !c.stopped && Guard(c.ready) && !Guard(c.Resume)) c.stopped = true;
             coroutines.RemoveAll(c => c.stopped);
+            doomed.ToList().ForEach(Destroy);
+            doomed.Clear();
             Input.EndFrame();
         }
 

@@ -12,8 +12,9 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
-        /// <summary>Takes effect at once: the object and its children get no further message.</summary>
-        public static void Destroy(Object obj) => Engine.Destroy((GameObject)obj);
+        /// <summary>As in the engine, takes effect at the end of the frame: until then the object is
+        /// found and gets its messages.</summary>
+        public static void Destroy(Object obj) => Engine.doomed.Add((GameObject)obj);
 
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
 
