@@ -90,7 +90,7 @@ public class EnemyAi : MonoBehaviour
         // The laser stays locked for laserStartCooldown seconds (20 by default) after each enable,
         // so the first seconds of a fight are punches only.
         StartCoroutine(LaserReadyFirst());
-        evolutionManager = GameObject.Find("EvolutionManager").GetComponent<EvolutionManager>(); // Find the EvolutionManager script
+        evolutionManager = EvolutionManager.instance; // The EvolutionManager kept across scenes, not this scene's copy that is destroyed at frame end
         // HP grows by 30 per humanoid already defeated: 0 defeated gives 30, 2 defeated gives 90.
         // It is reset on every enable, not only once.
         HP = 30 * (evolutionManager.humanoidDefeated + 1); // Set the enemy's HP based on how many humanoids have been defeated

@@ -26,8 +26,9 @@ public class EvolutionManager : MonoBehaviour
             Destroy(gameObject);
         }
     }
+    // A copy is destroyed only at frame end, after the load event, so only the kept instance listens.
     void OnEnable()
-    { SceneManager.sceneLoaded += OnSceneLoaded; }
+    { if (instance == this) SceneManager.sceneLoaded += OnSceneLoaded; }
     void OnDisable()
     { SceneManager.sceneLoaded -= OnSceneLoaded; }
 

@@ -77,7 +77,7 @@ public class Phase1 : MonoBehaviour
 
     private void OnEnable()
     {
-        evolutionManager = GameObject.Find("EvolutionManager").GetComponent<EvolutionManager>(); // Find the EvolutionManager script
+        evolutionManager = EvolutionManager.instance; // The EvolutionManager kept across scenes, not this scene's copy that is destroyed at frame end
         // HP grows by 40 per humanoid defeated: 0 defeated gives 40, 1 defeated gives 80.
         HP = 40 * (evolutionManager.humanoidDefeated + 1); // Set the enemy's HP based on the number of humanoids defeated plus 1, so it scales with the evolution
     }

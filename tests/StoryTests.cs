@@ -51,6 +51,8 @@ public class StoryTests
         Do("button New Game");
         Assert.True(manager == EvolutionManager.instance && manager != null);
         Assert.Single(Engine.objects, o => o.name == "EvolutionManager");
+        Do("wait 0.7");
+        Assert.StartsWith(Text("EnemyText"), "Jak se cítíte?");
         manager.humanoidDefeated = 1;
         SceneManager.LoadScene("fight 1");
         Engine.Frame();
