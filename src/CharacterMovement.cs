@@ -91,13 +91,14 @@ public class CharacterMovement : MonoBehaviour
         }
         else if (dashPressed)
         {
+            bool wasInvincible = characterAttack.invincible; // a hit's invincibility is left to run its full time
             characterAttack.invincible = true;
             inDash = true;
             dashPressed = false;
             // Update sets inDash before the dash is launched here; dashPressed marks the first
             // physics step of the dash.
             rb.linearVelocityX = looksRight * dashForce;
-            StartCoroutine(WaitForDashEnd());
+            StartCoroutine(WaitForDashEnd(wasInvincible));
         }
         else
         {
@@ -160,11 +161,11 @@ public class CharacterMovement : MonoBehaviour
         timeDashReady = true;
     }
 
-    IEnumerator WaitForDashEnd()
+    IEnumerator WaitForDashEnd(bool wasInvincible)
     {
         yield return new WaitForSeconds(0.2f);
         inDash = false;
-        characterAttack.invincible = false;
+        if (!wasInvincible) characterAttack.invincible = false;
         // Wakes the body so that physics resumes if it went to sleep during the dash.
         rb.WakeUp();
     }

@@ -68,6 +68,11 @@ public class FightTests
         Do("key LeftShift");
         Do("wait 0.3");
         Assert.True(Player().position.x > x + 3);
+        Do("wait 2.5");
+        attack.GetHit(10);
+        Do("key LeftShift");
+        Do("wait 0.3");
+        Assert.True(attack.invincible);
     }
 
     [Fact]
