@@ -139,7 +139,7 @@ public class Phase1 : MonoBehaviour
         Debug.Log("Enemy died!");
         cadaver.SetActive(true); // Activate the cadaver object to indicate the enemy has died
         // rushIEnumerator is null until the first rush has started.
-        StopCoroutine(rushIEnumerator); // Stop the rush coroutine
+        if (rushIEnumerator != null) StopCoroutine(rushIEnumerator); // Stop the rush coroutine
         WarningText.text = ""; // Clear the warning text
         // Clearing the sprite hides the enemy but keeps the renderer, so the hit flash coroutine
         // still has a target.
@@ -184,7 +184,7 @@ public class Phase1 : MonoBehaviour
         // rushPrepareTime 2 it gives eight warnings at 0 defeats and none from three defeats on.
         for (float i = 0; i < rushPrepareTime - evolutionManager.humanoidDefeated * .75; i += .25f) // Show warning text before the rush
         {
-            WarningText.text = "Pozor bude přejíždět " + (rushPrepareTime - evolutionManager.humanoidDefeated * .5 - i) + " sekund!";
+            WarningText.text = "Pozor bude přejíždět " + (rushPrepareTime - evolutionManager.humanoidDefeated * .75 - i) + " sekund!";
             yield return new WaitForSeconds(.25f);
         }
         WarningText.text = ""; // Clear the warning text
