@@ -157,7 +157,7 @@ public class CharacterAttack : MonoBehaviour
 
         // Passing false disables the player and enemy scripts, which stops all input and AI while
         // dead.
-        GameObject.Find("DialogueManager").GetComponent<DialogueManager>().BlockGameplay(false);
+        GameObject.Find("DialogueManager").GetComponent<DialogueManager>().EnableGameplay(false);
 
         // Only horizontal velocity is cleared, so a player killed in mid-air still falls.
         gameObject.GetComponent<Rigidbody2D>().linearVelocityX = 0;
@@ -176,7 +176,7 @@ public class CharacterAttack : MonoBehaviour
     public void DieFinal()
     {
 
-        GameObject.Find("DialogueManager").GetComponent<DialogueManager>().BlockGameplay(false);
+        GameObject.Find("DialogueManager").GetComponent<DialogueManager>().EnableGameplay(false);
 
         gameObject.GetComponent<Rigidbody2D>().linearVelocityX = 0;
 
@@ -189,7 +189,7 @@ public class CharacterAttack : MonoBehaviour
 
     IEnumerator WaitOnDie()
     {
-        GameObject.Find("DialogueManager").GetComponent<DialogueManager>().BlockGameplay(false);
+        GameObject.Find("DialogueManager").GetComponent<DialogueManager>().EnableGameplay(false);
         yield return new WaitForSeconds(waitOnDie);
         // Reloading the active scene restarts the current fight from the beginning, with HP
         // restored.

@@ -109,25 +109,24 @@ public class DialogueManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameter means "enabled": false freezes the player and enemy scripts, and true lets
-    /// them run again.
+    /// false freezes the player and enemy scripts, and true lets them run again.
     /// </summary>
-    public void BlockGameplay(bool block)
+    public void EnableGameplay(bool enable)
     {
-        Debug.Log("BlockGameplay: " + block);
+        Debug.Log("EnableGameplay: " + enable);
         // Each object is optional, because different scenes contain different combatants.
         if (GameObject.Find("Player") != null)
         {
-            GameObject.Find("Player").GetComponent<CharacterMovement>().enabled = block;
-            GameObject.Find("Player").GetComponent<CharacterAttack>().enabled = block;
+            GameObject.Find("Player").GetComponent<CharacterMovement>().enabled = enable;
+            GameObject.Find("Player").GetComponent<CharacterAttack>().enabled = enable;
         }
         if (GameObject.Find("Enemy") != null)
         {
-            GameObject.Find("Enemy").GetComponent<EnemyAi>().enabled = block;
+            GameObject.Find("Enemy").GetComponent<EnemyAi>().enabled = enable;
         }
         if (GameObject.Find("Phase1") != null)
         {
-            GameObject.Find("Phase1").GetComponent<Phase1>().enabled = block;
+            GameObject.Find("Phase1").GetComponent<Phase1>().enabled = enable;
         }
     }
 
@@ -140,7 +139,7 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("FirstDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(enemyText, "Jak se cítíte?");
@@ -150,7 +149,7 @@ public class DialogueManager : MonoBehaviour
         yield return Say(enemyText, "Nemůžu vám poskytnout dneska víc informací, vstupte do dveří.");
         // Gameplay is re-enabled and the boxes are emptied before the scene switch, so no text is
         // left over if the manager survives the load.
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (playerText != null)
@@ -167,13 +166,13 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("AfterFirstDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         // This line is printed exactly as written.
         yield return Say(enemyText, "IUIFUWEUIFB@UIHFIEFE");
         yield return Say(playerText, "Nechápu?");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (enemyText != null)
@@ -192,7 +191,7 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("SecondDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(enemyText, "Vedl jste si včera dobře, pane Kratochvíle.");
@@ -200,7 +199,7 @@ public class DialogueManager : MonoBehaviour
         yield return Say(enemyText, "Říká vám něco bageta?");
         yield return Say(playerText, "Ale ona byla pařížská!");
         yield return Say(enemyText, "Tak jste si odpověděl.");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (enemyText != null)
@@ -219,12 +218,12 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("AfterSecondDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(enemyText, "JIDJSUZSASADBSIVUUDIUJU.");
         yield return Say(playerText, "Rozumím ti asi jako mojí manželce.");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (enemyText != null)
@@ -242,7 +241,7 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("ThirdDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(enemyText, "Jaký máte názor na našeho robota?");
@@ -251,7 +250,7 @@ public class DialogueManager : MonoBehaviour
         yield return Say(playerText, "To je váš cíl?");
         yield return Say(enemyText, "Jenom chceme, aby toho byl schopnej.");
         yield return Say(enemyText, "A teď už běžte, je před vámi hodně práce.");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (enemyText != null)
@@ -270,12 +269,12 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("AfterThirdDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(playerText, "Tak už mi něco řekneš?");
         yield return Say(enemyText, "MMMMMEIIIIIIIIŠŠŠŠŠŠTĚĚĚĚĚĚ DDDDDEEEE.");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (enemyText != null)
@@ -293,13 +292,13 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("FourthDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(enemyText, "Děkujeme za poskytnutí mnoho dat pro zlepšení. Nezapomeňte, že když bude perfektní, necháme vás odejít.");
         yield return Say(playerText, "To myslíte vážně? Vždyť se jenom lehce vylepšuje, ale je furt stejně slabej.");
         yield return Say(enemyText, "Myslíte? Tak se přesvědčte.");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (playerText != null)
@@ -316,12 +315,12 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("AfterFourthDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(enemyText, "Podle vašeho výrazu předpokládám, že jste značně překvapen.");
         yield return Say(playerText, "Jsem překvapen, že teď napodobuješ lidi místo WALLIho.");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (playerText != null)
@@ -337,13 +336,13 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("FifthDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(enemyText, "Na to, že k vývoji nepotřebuje lidský zásah, tak se učí celkem dobře, ne?");
         yield return Say(playerText, "Huh?");
         yield return Say(enemyText, "Většinou při kontaktu s lidmi dochází u umělé inteligence k emocím, které jsou nežádoucí.");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (playerText != null)
@@ -360,12 +359,12 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("AfterFifthDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(playerText, "Slyšel jsem, že ti zakazují kontakt s lidmi.");
         yield return Say(enemyText, "Já zase slyšel, že jste chopped šašek.");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (playerText != null)
@@ -381,13 +380,13 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("SixthDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(enemyText, "Kdybyste si říkal proč, tak emoce zabraňují strategickému myšlení, kterého chceme dosáhnout.");
         yield return Say(playerText, "Já jsem si teda žádného strategického myšlení nevšiml.");
         yield return Say(enemyText, "Tak třeba na to jednou přijde.");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (enemyText != null)
             enemyText.text = "";
         if (playerText != null)
@@ -404,12 +403,12 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("AfterSixthDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         yield return new WaitForSeconds(timeBeforeFirstLine);
         yield return Say(enemyText, "Bylo to krásné a bylo toho dost.");
         yield return Say(playerText, "Co?");
-        BlockGameplay(true);
+        EnableGameplay(true);
         if (playerText != null)
             playerText.text = "";
         if (enemyText != null)
@@ -425,7 +424,7 @@ public class DialogueManager : MonoBehaviour
     {
         Debug.Log("AfterAfterSixthDay");
 
-        BlockGameplay(false);
+        EnableGameplay(false);
 
         // Sorting order 50 brings the explosion to the front, and -50 later hides it again; its
         // Animator starts disabled and is switched on here.

@@ -238,7 +238,7 @@ public class EnemyAi : MonoBehaviour
             characterMovement.rb.linearVelocityX = 0; // Stop the character movement
             characterAttack.spriteRenderer.sprite = characterAttack.deadSprite; // Change the character's sprite to the dead sprite
             WarningText.text = ""; // Clear the warning text
-            dialogueManager.BlockGameplay(false); // Unblock gameplay in the DialogueManager
+            dialogueManager.EnableGameplay(false); // Block gameplay through the DialogueManager
             dialogueManager.StartAfterAfterSixthDay(); // Start the dialogue for after the sixth day
         }
         StartCoroutine(WaitForEnd());
