@@ -172,7 +172,7 @@ public class CharacterMovement : MonoBehaviour
 
     IEnumerator NotGrounded()
     {
-        yield return new WaitForSeconds(0.1f);
+        yield return new WaitForSeconds(notGroundedTime);
         notGrounded = false;
     }
 
