@@ -14,7 +14,7 @@ public class DialogueManager : MonoBehaviour
     /// <summary>
     /// 0.05s per non-space character: a 40-letter line takes about 2s.
     /// </summary>
-    private float time = 0.05f;
+    private float timePerLetter = 0.05f;
     private float timeBeforeFirstLine = 0.5f;
     private bool skipRequested = false;
 
@@ -93,7 +93,7 @@ public class DialogueManager : MonoBehaviour
             // Spaces are added without waiting, so words appear at an even pace.
             if (letter != ' ')
             {
-                yield return new WaitForSeconds(time);
+                yield return new WaitForSeconds(timePerLetter);
             }
         }
 

@@ -57,7 +57,7 @@ public class Phase1 : MonoBehaviour
     public int rushDistance = 5;
     public float rushTimer = 1;
     int timeBeforeEnd = 2;
-    Coroutine rushIEnumerator;
+    Coroutine rushCoroutine;
 
     private void Start()
     {
@@ -104,7 +104,7 @@ public class Phase1 : MonoBehaviour
         {
             isAttacking = true;
             enemyRb.linearVelocity = new Vector2(0, enemyRb.linearVelocity.y);
-            rushIEnumerator = StartCoroutine(Rush());
+            rushCoroutine = StartCoroutine(Rush());
         }
         else if (distanceToAttack < distanceToPlayer && !isAttacking)
         {
@@ -138,8 +138,8 @@ public class Phase1 : MonoBehaviour
         audioSource.PlayOneShot(finalStrike);
         Debug.Log("Enemy died!");
         cadaver.SetActive(true); // Activate the cadaver object to indicate the enemy has died
-        // rushIEnumerator is null until the first rush has started.
-        if (rushIEnumerator != null) StopCoroutine(rushIEnumerator); // Stop the rush coroutine
+        // rushCoroutine is null until the first rush has started.
+        if (rushCoroutine != null) StopCoroutine(rushCoroutine); // Stop the rush coroutine
         WarningText.text = ""; // Clear the warning text
         // Clearing the sprite hides the enemy but keeps the renderer, so the hit flash coroutine
         // still has a target.
